@@ -1,0 +1,48 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+using Microsoft.Phone.Controls;
+using Microsoft.Phone.Tasks;
+
+namespace WindowsPhoneApplication1
+{
+    public partial class TileFourPage : PhoneApplicationPage
+    {
+        public TileFourPage()
+        {
+            InitializeComponent();
+        }
+        /// <summary>
+        /// Loaded fires again when the user comes back from the editor. This flag makes that second
+        /// load quit instead of opening the editor again.
+        /// </summary>
+        bool nav4 = false;
+        private void PhoneApplicationPage_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (!nav4)
+            {
+                if (App.settings["urlTile4"].ToString() == "")
+                {
+                    MainPage.tileSelected = 4;
+                    NavigationService.Navigate(new Uri("/edit-create.xaml", UriKind.Relative));
+                    nav4 = true;
+                }
+                else
+                {
+                    var webBrowserTask = new WebBrowserTask();
+                    webBrowserTask.Uri = new Uri("http://" + App.settings["urlTile4"].ToString());
+                    nav4 = true;
+                    webBrowserTask.Show();
+                    // Quit throws, so nav4 is set before it and nothing after this line runs.
+                    App.Quit();
+                }
+            }
+            else
+            {
+                App.Quit();
+            }
+        }
+    }
+}
