@@ -28,6 +28,11 @@ namespace WindowsPhoneApplication1
         /// Shared across all instances of the page because it is static.
         /// </summary>
         public static string done="";
+        /// <summary>
+        /// The launch page each secondary tile is pinned at, by tile number; tapping the pinned
+        /// tile opens that page, and the tile list looks for the tile under the same name.
+        /// </summary>
+        static string[] tilePages = { "", "/TileLaunchPage1", "/TileTwoPage", "/TileThreePage", "/TileFourPage", "/TileFivePage", "/TileLaunchPage6" };
 
         public edit_create()
         {
@@ -255,16 +260,15 @@ namespace WindowsPhoneApplication1
             }
             else
             {
-                // Secondary tiles are found by their navigation URI, which is built below as "/r"
-                // plus the tile number plus ".xaml". The match is a Contains test, so "/r1" also
-                // matches a tile whose URI holds "/r12"; tile numbers that share a prefix share
-                // this lookup.
-                ShellTile checkTile = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains("/r" +MainPage.tileSelected));
+                // Secondary tiles are found by their navigation URI, which is built below as the
+                // tile's launch page from tilePages plus ".xaml". The match is a Contains test on
+                // the page name, the same test the tile list uses.
+                ShellTile checkTile = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains(tilePages[MainPage.tileSelected]));
                 if (checkTile == null)
                 {
                     // This relative URI is what identifies the secondary tile from now on; the
                     // lookups above and in clearAllButton_Click depend on this exact form.
-                    string nav = "/r" + MainPage.tileSelected + ".xaml";
+                    string nav = tilePages[MainPage.tileSelected] + ".xaml";
                     if (frontImage == true && backImage == true)
                     {
                         saveImageR();
@@ -337,7 +341,7 @@ namespace WindowsPhoneApplication1
                 {
                     // The same lookup as checkTile above, repeated; on this branch it is already
                     // known to find a tile.
-                    ShellTile activeTile = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains("/r" + MainPage.tileSelected));
+                    ShellTile activeTile = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains(tilePages[MainPage.tileSelected]));
                     if (activeTile != null)
                     {
                         if (frontImage == true && backImage == true)
@@ -628,7 +632,7 @@ namespace WindowsPhoneApplication1
                 {
                     // The tile may already be unpinned by the user, so deleting is done only when
                     // one is found; the settings are cleared either way.
-                    ShellTile checkTile = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains("/r" + MainPage.tileSelected));
+                    ShellTile checkTile = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains(tilePages[MainPage.tileSelected]));
                     if (checkTile != null)
                     {
                         //delete tile

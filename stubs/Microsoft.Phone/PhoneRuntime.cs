@@ -13,6 +13,7 @@ namespace Microsoft.Phone
         internal static TextReader In = TextReader.Null;
         internal static TextWriter Out = TextWriter.Null;
         internal static bool Running;
+        internal static bool Echo;
         static readonly Queue<Action> queue = new Queue<Action>();
 
         /// <summary>Runs the action after the running handler returns, as the dispatcher does.</summary>
@@ -60,7 +61,10 @@ namespace Microsoft.Phone
         /// <summary>The user's next input line, for a message box or a chooser.</summary>
         internal static string ReadLine()
         {
-            return In.ReadLine()?.Trim();
+            var line = In.ReadLine()?.Trim();
+            if (Echo && line != null)
+                Out.WriteLine("> " + line);
+            return line;
         }
     }
 }

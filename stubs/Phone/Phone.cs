@@ -34,6 +34,7 @@ namespace StandIn
             this.echo = echo;
             PhoneRuntime.In = input;
             PhoneRuntime.Out = output;
+            PhoneRuntime.Echo = echo;
             PhoneRuntime.Running = false;
             var manifest = Xaml.Read(app, "Properties/WMAppManifest.xml");
             startPage = "/" + manifest.Descendants().First(e => e.Name.LocalName == "DefaultTask").Attribute("NavigationPage").Value;
