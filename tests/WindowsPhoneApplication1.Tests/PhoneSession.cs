@@ -12,11 +12,32 @@ namespace WindowsPhoneApplication1.Tests
     /// <summary>Boots the stand-in phone and plays the user's input lines; the phone's state is global.</summary>
     static class PhoneSession
     {
-        public static string Run(params string[] lines)
+        /// <summary>Plays the lines; an Action among them runs when the phone reaches it.</summary>
+        public static string Run(params object[] lines)
         {
             var output = new StringWriter();
-            new Phone(new StringReader(string.Join("\n", lines)), output).Run();
+            new Phone(new Script(lines), output).Run();
             return output.ToString();
+        }
+
+        /// <summary>What the phone showed at the last screen command.</summary>
+        public static string LastScreen(string output) => output.Substring(output.LastIndexOf("[screen]"));
+
+        class Script : TextReader
+        {
+            readonly System.Collections.Generic.Queue<object> lines;
+
+            public Script(object[] lines)
+            {
+                this.lines = new System.Collections.Generic.Queue<object>(lines);
+            }
+
+            public override string ReadLine()
+            {
+                while (lines.Count > 0 && lines.Peek() is Action action)
+                    ((Action)lines.Dequeue())();
+                return lines.Count > 0 ? (string)lines.Dequeue() : null;
+            }
         }
 
         /// <summary>A small picture of one colour on this machine, as the user would choose it.</summary>
