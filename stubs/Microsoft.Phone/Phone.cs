@@ -37,27 +37,17 @@ namespace System.Windows.Navigation
 
     public class NavigationEventArgs : EventArgs
     {
-        internal NavigationEventArgs(object content, Uri uri)
-        {
-            Content = content;
-            Uri = uri;
-        }
-
-        public object Content { get; }
-        public Uri Uri { get; }
     }
 
     public delegate void NavigatedEventHandler(object sender, NavigationEventArgs e);
 
     public class NavigationFailedEventArgs : EventArgs
     {
-        internal NavigationFailedEventArgs(Uri uri, Exception exception)
+        internal NavigationFailedEventArgs(Exception exception)
         {
-            Uri = uri;
             Exception = exception;
         }
 
-        public Uri Uri { get; }
         public Exception Exception { get; }
         public bool Handled { get; set; }
     }
@@ -101,7 +91,7 @@ namespace Microsoft.Phone.Controls
                 var type = app.GetType(Xaml.Read(app, path)?.Attribute(Xaml.X + "Class")?.Value ?? "");
                 if (type == null)
                 {
-                    var failed = new NavigationFailedEventArgs(uri, new InvalidOperationException("No XAML was found at the location '" + path + "'."));
+                    var failed = new NavigationFailedEventArgs(new InvalidOperationException("No XAML was found at the location '" + path + "'."));
                     NavigationFailed?.Invoke(this, failed);
                     if (!failed.Handled)
                         throw failed.Exception;
@@ -112,7 +102,7 @@ namespace Microsoft.Phone.Controls
                 page.Parent = this;
                 page.NavigationService = new NavigationService(this);
                 Pages.Add(page);
-                Show(page, uri);
+                Show(page);
             });
         }
 
@@ -124,13 +114,13 @@ namespace Microsoft.Phone.Controls
             {
                 Pages.RemoveAt(Pages.Count - 1);
                 var page = Pages[Pages.Count - 1];
-                Show(page, new Uri(page.Uri, UriKind.Relative));
+                Show(page);
             });
         }
 
-        void Show(PhoneApplicationPage page, Uri uri)
+        void Show(PhoneApplicationPage page)
         {
-            Navigated?.Invoke(this, new NavigationEventArgs(page, uri));
+            Navigated?.Invoke(this, new NavigationEventArgs());
             page.OnLoaded();
         }
     }
@@ -182,7 +172,6 @@ namespace Microsoft.Phone.Shell
 
     public class ApplicationBarStateChangedEventArgs : EventArgs
     {
-        public bool IsMenuVisible { get; internal set; }
     }
 
     [ContentProperty("Buttons")]
@@ -190,7 +179,9 @@ namespace Microsoft.Phone.Shell
     {
         public IList Buttons { get; } = new List<object>();
         public IList MenuItems { get; } = new List<object>();
+#pragma warning disable CS0067 // the stand-in's app bar never opens its menu
         public event EventHandler<ApplicationBarStateChangedEventArgs> StateChanged;
+#pragma warning restore CS0067
     }
 
     public class ApplicationBarMenuItem
@@ -203,7 +194,6 @@ namespace Microsoft.Phone.Shell
 
     public class ApplicationBarIconButton : ApplicationBarMenuItem
     {
-        public Uri IconUri { get; set; }
     }
 
     public abstract class ShellTileData

@@ -138,14 +138,8 @@ namespace Microsoft.Phone
             }
             if (type == typeof(double))
                 return double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out var d) ? d : (object)null;
-            if (type == typeof(int))
-                return int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out var i) ? i : (object)null;
-            if (type == typeof(bool))
-                return bool.TryParse(text, out var b) ? b : (object)null;
             if (type.IsEnum)
                 return Enum.TryParse(type, text, true, out var e) ? e : null;
-            if (type == typeof(Uri))
-                return new Uri(text, UriKind.RelativeOrAbsolute);
             if (type.IsAssignableFrom(typeof(SolidColorBrush)) && text.StartsWith("#") && text.Length == 9)
             {
                 var argb = uint.Parse(text.Substring(1), NumberStyles.HexNumber);
