@@ -568,9 +568,9 @@ namespace WindowsPhoneApplication1
         }
 
            /// <summary>
-           /// For the main tile this resets texts, flags and the tile itself, sending null images
-           /// so the tile loses its pictures. For a secondary tile it deletes the pinned tile if
-           /// present and also clears the stored web link.
+           /// For the main tile this resets texts, flags and the tile itself, sending empty image
+           /// URIs so the tile loses its pictures (null ones would leave them as they are). For a
+           /// secondary tile it deletes the pinned tile if present and also clears the stored web link.
            /// </summary>
            private void clearAllButton_Click(object sender, EventArgs e)
         {
@@ -613,8 +613,8 @@ namespace WindowsPhoneApplication1
                         StandardTileData StandardTileData = new StandardTileData
                         {
                             Title = frontTitleBox.Text,
-                            BackgroundImage = null,
-                            BackBackgroundImage = null,
+                            BackgroundImage = new Uri("", UriKind.Relative),
+                            BackBackgroundImage = new Uri("", UriKind.Relative),
                             BackContent = backContentBox.Text,
                             BackTitle = backTitleBox.Text
                         };

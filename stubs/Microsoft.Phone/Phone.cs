@@ -228,9 +228,18 @@ namespace Microsoft.Phone.Shell
             Tiles.Add(new ShellTile { NavigationUri = navigationUri, Data = (StandardTileData)initialData });
         }
 
+        /// <summary>A property left null keeps the tile's value; an empty one clears it.</summary>
         public void Update(ShellTileData data)
         {
-            Data = (StandardTileData)data;
+            var d = (StandardTileData)data;
+            Data = new StandardTileData
+            {
+                Title = d.Title ?? Data.Title,
+                BackgroundImage = d.BackgroundImage ?? Data.BackgroundImage,
+                BackTitle = d.BackTitle ?? Data.BackTitle,
+                BackContent = d.BackContent ?? Data.BackContent,
+                BackBackgroundImage = d.BackBackgroundImage ?? Data.BackBackgroundImage
+            };
         }
 
         public void Delete()

@@ -200,7 +200,7 @@ namespace StandIn
 
         void ShowImage(string side, Uri uri)
         {
-            if (uri == null)
+            if (string.IsNullOrEmpty(uri?.OriginalString))
                 return;
             var path = FindInStore(uri.OriginalString.Replace("isostore:", ""));
             string what = "not in the store";

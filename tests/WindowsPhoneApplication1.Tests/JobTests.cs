@@ -174,6 +174,7 @@ namespace WindowsPhoneApplication1.Tests
 
             Assert.Contains("[tile 0] /MainPage.xaml; title \"Title\"", output);
             Assert.Contains("[tile 0] /MainPage.xaml; title \"\"", output);
+            Assert.Single(Regex.Matches(output, "front isostore:/shared/shellcontent/frontImageRender0"));
             Assert.Contains("frontSelection: rectangle", LastScreen(output));
             Assert.Equal("", Setting("frontTitle0"));
             Assert.Equal("False", Setting("frontImageChoosen0"));
