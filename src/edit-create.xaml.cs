@@ -52,7 +52,8 @@ namespace WindowsPhoneApplication1
             if (e.TaskResult == TaskResult.OK)
             {
                 var imageObj = new BitmapImage();
-                imageObj.SetSource(e.ChosenPhoto);
+                using (var photo = e.ChosenPhoto)
+                    imageObj.SetSource(photo);
 
                 {
                     SaveToFile(imageObj as BitmapImage);
@@ -137,7 +138,7 @@ namespace WindowsPhoneApplication1
 
                 if (sideSelected == 0)
                 {
-                    using (var fileStream = storage.OpenFile("/shared/shellcontent/frontImage" + MainPage.tileSelected + ".jpg", FileMode.OpenOrCreate))
+                    using (var fileStream = storage.OpenFile("/shared/shellcontent/frontImage" + MainPage.tileSelected + ".jpg", FileMode.Create))
                     {
                         writableBitmap.SaveJpeg(fileStream, writableBitmap.PixelWidth, writableBitmap.PixelHeight,0,100);
                     };
@@ -145,7 +146,7 @@ namespace WindowsPhoneApplication1
                 else
                     if (sideSelected == 1)
                     {
-                        using (var fileStream = storage.OpenFile("/shared/shellcontent/backImage" + MainPage.tileSelected + ".jpg", FileMode.OpenOrCreate))
+                        using (var fileStream = storage.OpenFile("/shared/shellcontent/backImage" + MainPage.tileSelected + ".jpg", FileMode.Create))
                         {
                             writableBitmap.SaveJpeg(fileStream, writableBitmap.PixelWidth, writableBitmap.PixelHeight,0,100);
                         };
@@ -821,7 +822,7 @@ namespace WindowsPhoneApplication1
             {
                 // The tile shell only accepts isostore images from the /Shared/ShellContent
                 // folder, which is why every tile picture in this page is written under that path.
-                using (var stream = new IsolatedStorageFileStream(("/Shared/ShellContent/frontImageRender" + MainPage.tileSelected + ".jpg"), FileMode.OpenOrCreate, FileAccess.Write, isf))
+                using (var stream = new IsolatedStorageFileStream(("/Shared/ShellContent/frontImageRender" + MainPage.tileSelected + ".jpg"), FileMode.Create, FileAccess.Write, isf))
                         {
 
                             // Saves at 173 by 173 with quality 100. Zero is the orientation
@@ -873,7 +874,7 @@ namespace WindowsPhoneApplication1
 
             using (IsolatedStorageFile isf = IsolatedStorageFile.GetUserStoreForApplication())
             {
-                using (var stream = new IsolatedStorageFileStream(("/Shared/ShellContent/frontImageRender" + MainPage.tileSelected + ".jpg"), FileMode.OpenOrCreate, FileAccess.Write, isf))
+                using (var stream = new IsolatedStorageFileStream(("/Shared/ShellContent/frontImageRender" + MainPage.tileSelected + ".jpg"), FileMode.Create, FileAccess.Write, isf))
                 {
 
                     wb.SaveJpeg(stream, 173, 173, 0, 100);
