@@ -71,8 +71,8 @@ namespace WindowsPhoneApplication1
                                 using (var fileStream = storage.OpenFile(("/shared/shellcontent/frontImage" + MainPage.tileSelected) + ".jpg", FileMode.Open, FileAccess.Read))
                                 {
                                     imageFront.SetSource(fileStream);
-                                    frontImageSelected.Height = imageFront.PixelHeight;
-                                    frontImageSelected.Width = imageFront.PixelWidth;
+                                    frontImageSelected.Height = 173;
+                                    frontImageSelected.Width = 173;
                                 };
                                 frontImageSelected.Source = imageFront as ImageSource;
 
@@ -89,8 +89,8 @@ namespace WindowsPhoneApplication1
                                 using (var fileStream = storage.OpenFile(("/shared/shellcontent/backImage" + MainPage.tileSelected) + ".jpg", FileMode.Open, FileAccess.Read))
                                 {
                                     imageBack.SetSource(fileStream);
-                                    backImageSelected.Height = imageBack.PixelHeight;
-                                    backImageSelected.Width = imageBack.PixelWidth;
+                                    backImageSelected.Height = 173;
+                                    backImageSelected.Width = 173;
                                 };
                                 backImageSelected.Source = imageBack as ImageSource;
 
@@ -503,8 +503,8 @@ namespace WindowsPhoneApplication1
                         using (var fileStream = storage.OpenFile("shared/shellcontent/frontImage" + MainPage.tileSelected + ".jpg", FileMode.Open, FileAccess.Read))
                         {
                             imageFront.SetSource(fileStream);
-                            frontImageSelected.Height = imageFront.PixelHeight;
-                            frontImageSelected.Width = imageFront.PixelWidth;
+                            frontImageSelected.Height = 173;
+                            frontImageSelected.Width = 173;
                         };
                         frontImageSelected.Source = imageFront as ImageSource;
 
@@ -522,8 +522,8 @@ namespace WindowsPhoneApplication1
                     using (var fileStream = storage.OpenFile("shared/shellcontent/backImage" + MainPage.tileSelected + ".jpg", FileMode.Open, FileAccess.Read))
                     {
                         imageBack.SetSource(fileStream);
-                        backImageSelected.Height = imageBack.PixelHeight;
-                        backImageSelected.Width = imageBack.PixelWidth;
+                        backImageSelected.Height = 173;
+                        backImageSelected.Width = 173;
                     };
                     backImageSelected.Source = imageBack as ImageSource;
 
@@ -711,8 +711,8 @@ namespace WindowsPhoneApplication1
                     using (var fileStream = storage.OpenFile("shared/shellcontent/frontImage" + MainPage.tileSelected + ".jpg", FileMode.Open, FileAccess.Read))
                     {
                         imageFront.SetSource(fileStream);
-                        frontImagePreview.Height = imageFront.PixelHeight;
-                        frontImagePreview.Width = imageFront.PixelWidth;
+                        frontImagePreview.Height = 173;
+                        frontImagePreview.Width = 173;
                     };
                     frontImagePreview.Source = imageFront as ImageSource;
 
@@ -728,8 +728,8 @@ namespace WindowsPhoneApplication1
                         using (var fileStream = storage.OpenFile("shared/shellcontent/backImage" + MainPage.tileSelected + ".jpg", FileMode.Open, FileAccess.Read))
                         {
                             imageBack.SetSource(fileStream);
-                            backImagePreview.Height = imageBack.PixelHeight;
-                            backImagePreview.Width = imageBack.PixelWidth;
+                            backImagePreview.Height = 173;
+                            backImagePreview.Width = 173;
                         };
                         backImagePreview.Source = imageBack as ImageSource;
                     }

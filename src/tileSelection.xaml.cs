@@ -89,15 +89,12 @@ namespace WindowsPhoneApplication1
                     using (var stream = store.OpenFile("shared/shellcontent/frontImage1.jpg", FileMode.Open, FileAccess.Read))
                     {
                         // SetSource reads the whole stream here, before the using blocks dispose
-                        // the stream and the store; PixelHeight and PixelWidth are only known
-                        // after this call, so the sizing has to stay inside the block.
+                        // the stream and the store.
                         bi.SetSource(stream);
-                        // The image is sized to the bitmap's pixel size, not to the 173 by 173
-                        // slot. For example, a 173 by 173 picture fills the slot exactly, while a
-                        // 336 by 336 picture is laid out at 336 by 336 and goes past the slot
-                        // edges.
-                        tile1.Height = bi.PixelHeight;
-                        tile1.Width = bi.PixelWidth;
+                        // The image is sized to the 173 by 173 slot, not to the bitmap's pixel
+                        // size, so a 336 by 336 picture is scaled down to fit the slot.
+                        tile1.Height = 173;
+                        tile1.Width = 173;
                     }
                     // Source is assigned after the stream is closed, which works because the
                     // bitmap has already decoded its data in SetSource.
@@ -112,8 +109,8 @@ namespace WindowsPhoneApplication1
                     using (var stream = store.OpenFile("shared/shellcontent/backImage1.jpg", FileMode.Open, FileAccess.Read))
                     {
                         bi.SetSource(stream);
-                        tile1back.Height = bi.PixelHeight;
-                        tile1back.Width = bi.PixelWidth;
+                        tile1back.Height = 173;
+                        tile1back.Width = 173;
                     }
                     this.tile1back.Source = bi;
 
@@ -170,8 +167,8 @@ namespace WindowsPhoneApplication1
                     using (var stream = store.OpenFile("shared/shellcontent/frontImage2.jpg", FileMode.Open, FileAccess.Read))
                     {
                         bi.SetSource(stream);
-                        tile2.Height = bi.PixelHeight;
-                        tile2.Width = bi.PixelWidth;
+                        tile2.Height = 173;
+                        tile2.Width = 173;
                     }
                     this.tile2.Source = bi;
 
@@ -184,10 +181,9 @@ namespace WindowsPhoneApplication1
                     using (var stream = store.OpenFile("shared/shellcontent/backImage2.jpg", FileMode.Open, FileAccess.Read))
                     {
                         bi.SetSource(stream);
-                        // The back image is sized from its own pixel size in the same way as the
-                        // front, so the front and back images can differ in size.
-                        tile2back.Height = bi.PixelHeight;
-                        tile2back.Width = bi.PixelWidth;
+                        // The back image is sized to the slot in the same way as the front.
+                        tile2back.Height = 173;
+                        tile2back.Width = 173;
                     }
                     this.tile2back.Source = bi;
 
@@ -235,8 +231,8 @@ namespace WindowsPhoneApplication1
                     using (var stream = store.OpenFile("shared/shellcontent/frontImage3.jpg", FileMode.Open, FileAccess.Read))
                     {
                         bi.SetSource(stream);
-                        tile3.Height = bi.PixelHeight;
-                        tile3.Width = bi.PixelWidth;
+                        tile3.Height = 173;
+                        tile3.Width = 173;
                     }
                     this.tile3.Source = bi;
 
@@ -249,8 +245,8 @@ namespace WindowsPhoneApplication1
                     using (var stream = store.OpenFile("shared/shellcontent/backImage3.jpg", FileMode.Open, FileAccess.Read))
                     {
                         bi.SetSource(stream);
-                        tile3back.Height = bi.PixelHeight;
-                        tile3back.Width = bi.PixelWidth;
+                        tile3back.Height = 173;
+                        tile3back.Width = 173;
                     }
                     this.tile3back.Source = bi;
 
@@ -297,8 +293,8 @@ namespace WindowsPhoneApplication1
                     using (var stream = store.OpenFile("shared/shellcontent/frontImage4.jpg", FileMode.Open, FileAccess.Read))
                     {
                         bi.SetSource(stream);
-                        tile4.Height = bi.PixelHeight;
-                        tile4.Width = bi.PixelWidth;
+                        tile4.Height = 173;
+                        tile4.Width = 173;
                     }
                     this.tile4.Source = bi;
 
@@ -311,8 +307,8 @@ namespace WindowsPhoneApplication1
                     using (var stream = store.OpenFile("shared/shellcontent/backImage4.jpg", FileMode.Open, FileAccess.Read))
                     {
                         bi.SetSource(stream);
-                        tile4back.Height = bi.PixelHeight;
-                        tile4back.Width = bi.PixelWidth;
+                        tile4back.Height = 173;
+                        tile4back.Width = 173;
                     }
                     this.tile4back.Source = bi;
 
@@ -357,8 +353,8 @@ namespace WindowsPhoneApplication1
                     using (var stream = store.OpenFile("shared/shellcontent/frontImage5.jpg", FileMode.Open, FileAccess.Read))
                     {
                         bi.SetSource(stream);
-                        tile5.Height = bi.PixelHeight;
-                        tile5.Width = bi.PixelWidth;
+                        tile5.Height = 173;
+                        tile5.Width = 173;
                     }
                     this.tile5.Source = bi;
 
@@ -371,8 +367,8 @@ namespace WindowsPhoneApplication1
                     using (var stream = store.OpenFile("shared/shellcontent/backImage5.jpg", FileMode.Open, FileAccess.Read))
                     {
                         bi.SetSource(stream);
-                        tile5back.Height = bi.PixelHeight;
-                        tile5back.Width = bi.PixelWidth;
+                        tile5back.Height = 173;
+                        tile5back.Width = 173;
                     }
                     this.tile5back.Source = bi;
 
@@ -417,8 +413,8 @@ namespace WindowsPhoneApplication1
                     using (var stream = store.OpenFile("shared/shellcontent/frontImage6.jpg", FileMode.Open, FileAccess.Read))
                     {
                         bi.SetSource(stream);
-                        tile6.Height = bi.PixelHeight;
-                        tile6.Width = bi.PixelWidth;
+                        tile6.Height = 173;
+                        tile6.Width = 173;
                     }
                     this.tile6.Source = bi;
 
@@ -431,8 +427,8 @@ namespace WindowsPhoneApplication1
                     using (var stream = store.OpenFile("shared/shellcontent/backImage6.jpg", FileMode.Open, FileAccess.Read))
                     {
                         bi.SetSource(stream);
-                        tile6back.Height = bi.PixelHeight;
-                        tile6back.Width = bi.PixelWidth;
+                        tile6back.Height = 173;
+                        tile6back.Width = 173;
                     }
                     this.tile6back.Source = bi;
 
