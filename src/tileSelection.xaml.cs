@@ -63,9 +63,9 @@ namespace WindowsPhoneApplication1
             
             
             //-----------------------------------------------------Tile 1-------------------------------------------------------
-            var activeTile = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains("/TileLaunchPage1"));
+            var activeTile1 = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains("/TileLaunchPage1"));
 
-            if (activeTile != null)
+            if (activeTile1 != null)
             {
          
                 // Each setting is cast straight from App.settings, so every key for this slot must
@@ -145,9 +145,9 @@ namespace WindowsPhoneApplication1
             }
            //------------------------------------tile2----------------------------------------
 
-            var activeTile1 = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains("/TileTwoPage"));
+            var activeTile2 = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains("/TileTwoPage"));
 
-            if (activeTile1 != null)
+            if (activeTile2 != null)
             {
 
                 frontPreTextTile2.Text = (string)App.settings["frontTitle2"];
@@ -212,9 +212,9 @@ namespace WindowsPhoneApplication1
 
             //------------------------------tile3-----------------------------------------------
 
-            var activeTile2 = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains("/TileThreePage"));
+            var activeTile3 = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains("/TileThreePage"));
 
-            if (activeTile2 != null)
+            if (activeTile3 != null)
             {
 
                 frontPreTextTile3.Text = (string)App.settings["frontTitle3"];
@@ -274,9 +274,9 @@ namespace WindowsPhoneApplication1
 
             //------------------------------tile4-----------------------------------------------
 
-            var activeTile3 = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains("/TileFourPage"));
+            var activeTile4 = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains("/TileFourPage"));
 
-            if (activeTile3 != null)
+            if (activeTile4 != null)
             {
 
                 frontPreTextTile4.Text = (string)App.settings["frontTitle4"];
@@ -334,9 +334,9 @@ namespace WindowsPhoneApplication1
 
             //------------------------------tile5-----------------------------------------------
 
-            var activeTile4 = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains("/TileFivePage"));
+            var activeTile5 = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains("/TileFivePage"));
 
-            if (activeTile4 != null)
+            if (activeTile5 != null)
             {
 
                 frontPreTextTile5.Text = (string)App.settings["frontTitle5"];
@@ -394,9 +394,9 @@ namespace WindowsPhoneApplication1
 
             //------------------------------tile6-----------------------------------------------
 
-            var activeTile5 = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains("/TileLaunchPage6"));
+            var activeTile6 = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains("/TileLaunchPage6"));
 
-            if (activeTile5 != null)
+            if (activeTile6 != null)
             {
 
                 frontPreTextTile6.Text = (string)App.settings["frontTitle6"];
