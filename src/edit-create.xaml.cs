@@ -56,7 +56,7 @@ namespace WindowsPhoneApplication1
                     imageObj.SetSource(photo);
 
                 {
-                    SaveToFile(imageObj as BitmapImage);
+                    SaveToFile(imageObj);
 
                     {
 
@@ -74,7 +74,7 @@ namespace WindowsPhoneApplication1
                                     frontImageSelected.Height = 173;
                                     frontImageSelected.Width = 173;
                                 };
-                                frontImageSelected.Source = imageFront as ImageSource;
+                                frontImageSelected.Source = imageFront;
 
                                 frontSelection.Visibility = Visibility.Collapsed;
                                 frontImage = true;
@@ -92,7 +92,7 @@ namespace WindowsPhoneApplication1
                                     backImageSelected.Height = 173;
                                     backImageSelected.Width = 173;
                                 };
-                                backImageSelected.Source = imageBack as ImageSource;
+                                backImageSelected.Source = imageBack;
 
                                 backSelection.Visibility = Visibility.Collapsed;
                                 backImage = true;
@@ -506,7 +506,7 @@ namespace WindowsPhoneApplication1
                             frontImageSelected.Height = 173;
                             frontImageSelected.Width = 173;
                         };
-                        frontImageSelected.Source = imageFront as ImageSource;
+                        frontImageSelected.Source = imageFront;
 
                         frontImage = true;
                     }
@@ -525,7 +525,7 @@ namespace WindowsPhoneApplication1
                         backImageSelected.Height = 173;
                         backImageSelected.Width = 173;
                     };
-                    backImageSelected.Source = imageBack as ImageSource;
+                    backImageSelected.Source = imageBack;
 
 
                     backImage = true;
@@ -714,7 +714,7 @@ namespace WindowsPhoneApplication1
                         frontImagePreview.Height = 173;
                         frontImagePreview.Width = 173;
                     };
-                    frontImagePreview.Source = imageFront as ImageSource;
+                    frontImagePreview.Source = imageFront;
 
                 }
                     
@@ -731,7 +731,7 @@ namespace WindowsPhoneApplication1
                             backImagePreview.Height = 173;
                             backImagePreview.Width = 173;
                         };
-                        backImagePreview.Source = imageBack as ImageSource;
+                        backImagePreview.Source = imageBack;
                     }
             }
 
@@ -846,10 +846,6 @@ namespace WindowsPhoneApplication1
         private void saveEmptyR()
         {
             WriteableBitmap wb = new WriteableBitmap(173, 173);
-                Image imageShow = new Image();
-            BitmapImage imageFront = new BitmapImage();
-
-            imageShow.Source=imageFront ;
                 // The text is offset 8 pixels right and down, so with a 160 pixel wide box it ends
                 // at 168, inside the 173 pixel tile.
                 TranslateTransform tr = new TranslateTransform();
