@@ -32,8 +32,8 @@ namespace WindowsPhoneApplication1
         }
 
         /// <summary>
-        /// Index of the tile the editor works on: 0 is the main tile, and the tile pages set 2, 4
-        /// or 5. It is static so the edit page can read it after navigation.
+        /// Index of the tile the editor works on: 0 is the main tile, and the tile list and the
+        /// tile pages set 1 to 6. It is static so the edit page can read it after navigation.
         /// </summary>
         public static int tileSelected;
         
